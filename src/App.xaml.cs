@@ -2,14 +2,9 @@ using System.Diagnostics;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
-using System.Windows.Controls.Primitives;
-using Microsoft.Phone.BackgroundTransfer;
-using Microsoft.Phone.Net.NetworkInformation;
 using Coding4Fun.Phone.Controls;
 
 namespace ontheroad

@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using Coding4Fun.Phone.Controls;
 
 
-using System.Windows.Media.Animation;
 
 namespace ontheroad
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
-using System.Device.Location;
 using System.IO.IsolatedStorage;
 
 using System.Net;
@@ -32,11 +31,11 @@ namespace ontheroad
             waitScr.Visibility = Visibility.Collapsed;
             try
             {
-                // Reading e.Result throws when the download failed. Either failure path shows a
-                // message and leaves the page.
+                // Reading e.Result throws when the download failed, wrapping the WebException. Either
+                // failure path shows a message and leaves the page.
                 App.traf.getsessionkey(e.Result);
             }
-            catch (WebException)
+            catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is WebException)
             {
                 MessageBox.Show("Please check your internet connection."); 
                 NavigationService.GoBack();
@@ -52,6 +51,31 @@ namespace ontheroad
         private void helpbut_Click(object sender, EventArgs e)
         {
             NavigationService.Navigate(new Uri("/about.xaml", UriKind.Relative));
+        }
+
+        private void congestionbut_Click(object sender, EventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/trfCongestion.xaml", UriKind.Relative));
+        }
+
+        private void cctvbut_Click(object sender, EventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/cctvlist.xaml", UriKind.Relative));
+        }
+
+        private void intsignbut_Click(object sender, EventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/intsignlist.xaml", UriKind.Relative));
+        }
+
+        private void newsbut_Click(object sender, EventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/trfNews.xaml", UriKind.Relative));
+        }
+
+        private void directionbut_Click(object sender, EventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/mydirection.xaml", UriKind.Relative));
         }
 
         #endregion

@@ -41,8 +41,8 @@ namespace ontheroad
         /// </summary>
         public void getCongestion(string roadName, List<trafficCongestion> linkList)
         {
+            // Fills the caller's list, so the caller sees the links once the chain completes.
             var ds = new WebClient();
-            linkList = new List<trafficCongestion>();
 
             var uri = new Uri("http://athena.traffy.in.th/apis/apitraffy.php?format=XML&api=getLinkALLInfo&key=" + App.traf.sessionkey +
              "&appid=" + App.traf.appid);
@@ -134,9 +134,9 @@ namespace ontheroad
                             obj.preCongestionType = ct;
                             elm3.FirstNode.Remove();
                         }
-                        // Links missing from the prediction response get the "cannot be specified"
-                        // label. This happens only when the value is exactly "", not null.
-                        for (int i = 0; i < linkList.Count; i++) if (linkList[i].preCongestionType == "") linkList[i].preCongestionType = "ไม่สามารถระบุได้";
+                        // Links missing from the prediction response, whose label was never set, get
+                        // the "cannot be specified" label.
+                        for (int i = 0; i < linkList.Count; i++) if (string.IsNullOrEmpty(linkList[i].preCongestionType)) linkList[i].preCongestionType = "ไม่สามารถระบุได้";
                     });
                 });
             });

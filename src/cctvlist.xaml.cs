@@ -4,10 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.IO.IsolatedStorage;
 using System.IO;
@@ -58,6 +55,7 @@ namespace ontheroad
 
         private void viewfavcctvbut_Click(object sender, RoutedEventArgs e)
         {
+            viewcctvbut_Click(sender, e);
         }
 
         private void searchcctvbut_Click(object sender, RoutedEventArgs e)
@@ -145,10 +143,10 @@ namespace ontheroad
             {
                 XElement raw;
                 try {
-                    // Reading e.Result rethrows a failed download. The code expects a WebException
-                    // to mean no connection and any other error to mean a server fault.
+                    // Reading e.Result rethrows a failed download, wrapping its WebException, which
+                    // means no connection; any other error means a server fault.
                     raw = XElement.Parse(e.Result);
-                }catch(WebException)
+                }catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is WebException)
                 {
                     MessageBox.Show("Please check your internet connection.");
                     NavigationService.GoBack();

@@ -59,6 +59,7 @@ namespace ontheroad
 
         private void viewfavintsignbut_Click(object sender, RoutedEventArgs e)
         {
+            viewintsignbut_Click(sender, e);
         }
 
         private void searchintsignbut_Click(object sender, RoutedEventArgs e)
@@ -161,7 +162,7 @@ namespace ontheroad
                 {
                     extracted = XElement.Parse(e.Result);
                 }
-                catch (WebException)
+                catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is WebException)
                 {
                     MessageBox.Show("Please check your internet connection.");
                     NavigationService.GoBack(); return;

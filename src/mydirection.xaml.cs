@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 
 namespace ontheroad
@@ -17,7 +15,7 @@ namespace ontheroad
         private void newdirectionbut_Click(object sender, RoutedEventArgs e)
         {
             var popup = new Coding4Fun.Phone.Controls.InputPrompt();
-            // The Completed handler does nothing, so the name entered is discarded.
+            // The Completed handler shows the confirmed name as the direction's name.
             popup.Completed += new EventHandler<Coding4Fun.Phone.Controls.PopUpEventArgs<string, Coding4Fun.Phone.Controls.PopUpResult>>(newdirection_Completed);
             popup.Title = "create new direction";
             popup.Message = "please, enter the direction name.";
@@ -25,6 +23,7 @@ namespace ontheroad
         }
         void newdirection_Completed(object sender, Coding4Fun.Phone.Controls.PopUpEventArgs<string, Coding4Fun.Phone.Controls.PopUpResult> e)
         {
+            if (e.PopUpResult == Coding4Fun.Phone.Controls.PopUpResult.Ok) directionnametxt.Text = e.Result;
         }
 
         private void addbut_Click(object sender, RoutedEventArgs e)

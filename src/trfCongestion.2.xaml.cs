@@ -6,14 +6,10 @@ using System.IO;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.Xml.Linq;
-using Microsoft.Phone.Net.NetworkInformation;
 using System.Xml;
 using Microsoft.Phone.Shell;
 using Coding4Fun.Phone.Controls;
@@ -56,7 +52,7 @@ namespace ontheroad
                 {
                     getCongestion(e.Result);
                 }
-                catch (WebException)
+                catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is WebException)
                 {
                     MessageBox.Show("Please check your internet connection.");
                     // Leaves the page when the link list cannot be loaded.

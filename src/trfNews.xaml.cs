@@ -66,7 +66,7 @@ namespace ontheroad
                 {
                     extracted = XElement.Parse(e.Result);
                 }
-                catch (WebException)
+                catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is WebException)
                 {
                     MessageBox.Show("Please check your internet connection.");
                     NavigationService.GoBack(); return;
