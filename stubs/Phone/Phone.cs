@@ -94,7 +94,7 @@ namespace Microsoft.Phone.Controls
 
         /// <summary>The element of that name inside item n (from 1) of the list.</summary>
         public static FrameworkElement Find(FrameworkElement root, string list, int n, string name) =>
-            Find(root, list) is ListBox box && n >= 1 && n <= box.ItemElements().Count ? Find(box.ItemElements()[n - 1], name) : null;
+            Find(root, list) is ListBox box && box.ItemElements().ElementAtOrDefault(n - 1) is { } item ? Find(item, name) : null;
 
         static IEnumerable<FrameworkElement> Tree(FrameworkElement e)
         {
