@@ -16,14 +16,12 @@ namespace System.Windows
 {
     public enum Visibility { Visible, Collapsed }
     public enum MessageBoxButton { OK, OKCancel }
-    public enum MessageBoxResult { None, OK, Cancel }
+    public enum MessageBoxResult { OK, Cancel }
 
     public class RoutedEventArgs : EventArgs { }
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
-    public class DependencyObject { }
-
-    public class UIElement : DependencyObject
+    public class UIElement
     {
         public Visibility Visibility { get; set; }
         public event KeyEventHandler KeyUp;
@@ -116,8 +114,6 @@ namespace System.Windows
         int pending;
 
         public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
-        public override void Send(SendOrPostCallback d, object state) => Post(d, state);
-        public override SynchronizationContext CreateCopy() => this;
         public override void OperationStarted() => Interlocked.Increment(ref pending);
 
         public override void OperationCompleted()
