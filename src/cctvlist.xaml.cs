@@ -23,11 +23,12 @@ namespace ontheroad
 
         /// <summary>
         /// Reruns the favourites filter on every return to this page, so deletions or additions
-        /// made on the image page show up here.
+        /// made on the image page show up here. Until the download has filled linkList, its
+        /// completion does this and hides the wait screen.
         /// </summary>
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
         {
-            getFavCctv();
+            if (linkList.Count != 0) getFavCctv();
         }
 
         public cctvlist()
@@ -48,9 +49,9 @@ namespace ontheroad
                 // the Tag holds a string; if nothing matches, the title stays empty.
                 if (item.cctvNo.Equals(viewcctvbut.Tag)) title = item.cctvNameThai;
             }
-            // The title goes into the query string unescaped, and type=1 makes the image page
+            // The title goes into the query string escaped, and type=1 makes the image page
             // treat the id as a camera.
-            NavigationService.Navigate(new Uri("/imgresultpage.xaml?id=" + viewcctvbut.Tag + "&title=" + title + "&type=1", UriKind.Relative));
+            NavigationService.Navigate(new Uri("/imgresultpage.xaml?id=" + viewcctvbut.Tag + "&title=" + Uri.EscapeDataString(title) + "&type=1", UriKind.Relative));
         }
 
         private void viewfavcctvbut_Click(object sender, RoutedEventArgs e)

@@ -134,7 +134,7 @@ namespace ontheroad
                     }
                     var cctvid = new List<int>();
                     // Existing ids must be numeric. A non-numeric one throws into the catch below,
-                    // which overwrites the file with only the new id.
+                    // which leaves the file as it is.
                     while ((raw.FirstNode as XElement) != null)
                     {
                         int item = Convert.ToInt32((raw.FirstNode as XElement).Value);
@@ -168,10 +168,14 @@ namespace ontheroad
                         }
                     }
                 }
+                catch (Exception) when (IsolatedStorageFile.GetUserStoreForApplication().FileExists(file))
+                {
+                    // A file that is there is not replaced when a step above fails.
+                    MessageBox.Show("Favourites could not be saved.");
+                }
                 catch (Exception)
                 {
-                    // Any failure, including a missing file on first use, recreates the file
-                    // holding only this id, replacing anything saved before.
+                    // Only a missing file, on first use, gets here: it is created holding this id.
                     using (savefile = IsolatedStorageFile.GetUserStoreForApplication())
                     {
                         using (var writeF = new IsolatedStorageFileStream(file,

@@ -28,15 +28,17 @@ namespace ontheroad
         public intsignlist()
         {
             InitializeComponent();
-            // getVMS assigns an empty linkList before the download starts, so the getFavVMS call
-            // from OnNavigatedTo finds an empty list rather than null.
+            // getVMS assigns an empty linkList before the download starts, so OnNavigatedTo finds
+            // an empty list rather than null.
             getVMS();
         }
 
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             // Runs on each return to this page, so favourites changed on other pages are shown.
-            this.getFavVMS();
+            // Until the download has filled linkList, its completion does this and hides the wait
+            // screen.
+            if (linkList.Count != 0) this.getFavVMS();
         }
 
         #region Interactivity
@@ -53,7 +55,7 @@ namespace ontheroad
                 if (vms.vmsNo.Equals(b.Tag))
                     intsigntitle = vms.vmsThaiName;
             }
-            NavigationService.Navigate(new Uri("/imgresultpage.xaml?id="+b.Tag+"&title="+intsigntitle+"&type=2", UriKind.Relative));
+            NavigationService.Navigate(new Uri("/imgresultpage.xaml?id="+b.Tag+"&title="+Uri.EscapeDataString(intsigntitle)+"&type=2", UriKind.Relative));
 
        }
 

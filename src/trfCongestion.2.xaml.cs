@@ -106,7 +106,15 @@ namespace ontheroad
             client.DownloadStringAsync(uri);
             client.DownloadStringCompleted += (s1,e1) =>
             {
-                getPCL(e1.Result);
+                try
+                {
+                    getPCL(e1.Result);
+                }
+                catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is WebException)
+                {
+                    MessageBox.Show("Please check your internet connection.");
+                    this.NavigationService.GoBack();
+                }
             };
         }
         /// <summary>
@@ -384,10 +392,15 @@ namespace ontheroad
                         }
                     }
                 }
+                catch (Exception) when (IsolatedStorageFile.GetUserStoreForApplication().FileExists(filename))
+                {
+                    // A file that is there is not replaced when a step above fails.
+                    MessageBox.Show("Favourites could not be saved.");
+                }
                 catch (Exception)
                 {
-                    // Any failure above, including a missing file on first use, writes a fresh
-                    // file holding only this id and replaces whatever was there.
+                    // Only a missing file, on first use, gets here: a fresh file holding this id
+                    // is written.
                     using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
                     {
                         using (IsolatedStorageFileStream output = new IsolatedStorageFileStream(filename, FileMode.Create, isoStore))

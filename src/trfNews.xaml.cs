@@ -56,8 +56,8 @@ namespace ontheroad
             linkList = new List<trafficNews>();
             // from is yesterday at midnight and to is today at midnight, local time, so the range
             // covers the previous calendar day. Both are formatted with DateTime's default format
-            // for the current culture.
-            Uri geocodingService = new Uri("http://api.traffy.in.th/apis/apitraffy.php?format=XML&api=getIncident&key=" + App.traf.sessionkey + "&appid=" + App.traf.appid+"&from="+DateTime.Now.Date.AddDays(-1)+"&to="+DateTime.Now.Date);
+            // for the invariant culture, whatever the phone's culture.
+            Uri geocodingService = new Uri("http://api.traffy.in.th/apis/apitraffy.php?format=XML&api=getIncident&key=" + App.traf.sessionkey + "&appid=" + App.traf.appid+"&from="+DateTime.Now.Date.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture)+"&to="+DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
             downloader.DownloadStringAsync(geocodingService);
             downloader.DownloadStringCompleted += (s, e) =>
             {

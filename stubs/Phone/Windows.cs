@@ -81,7 +81,7 @@ namespace System.Windows
         public static void LoadComponent(object component, Uri resourceLocator)
         {
             // "/assembly;component/X.xaml": the view X.xaml, embedded in the component's assembly.
-            string name = resourceLocator.OriginalString.Substring(resourceLocator.OriginalString.IndexOf(";component/") + 11);
+            string name = resourceLocator.OriginalString.Substring(resourceLocator.OriginalString.IndexOf(";component/", StringComparison.Ordinal) + 11);
             new XamlReader(component).Apply(component, XamlReader.Read(component.GetType().Assembly, name), null);
         }
 

@@ -2,6 +2,7 @@
 // their URLs and reaches this server through the http_proxy setting, so requests are served by
 // path. Every answer is computed from traffy.xml and the request.
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
@@ -34,6 +35,8 @@ public static class TraffyServer
         return rd;
     }
 
+    static string Time(DateTime time) => time.ToString(TimeFormat, CultureInfo.InvariantCulture);
+
     static string Md5(string text) => Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 
     /// <summary>The key is md5(appid + rd) + md5(hidden key + rd) for an rd issued to that app.</summary>
@@ -47,7 +50,7 @@ public static class TraffyServer
     static IResult Answer(IQueryCollection query)
     {
         if (!KeyAccepted(query["appid"], query["key"])) return Results.StatusCode(403);
-        string now = DateTime.Now.ToString(TimeFormat);
+        string now = Time(DateTime.Now);
         string[] linkIds = ((string)query["linkid"] ?? "").Split(',');
         var links = data.Elements("link").Where(l => linkIds.Contains((string)l.Attribute("id")));
         XElement answer;
@@ -78,14 +81,14 @@ public static class TraffyServer
                     new XElement("url", "http://athena.traffy.in.th/apis/apitraffy.php?api=getvmsimg&id=" + (string)v.Attribute("id")))));
                 break;
             case "getIncident":
-                // from and to come as the app writes dates, in this machine's culture.
-                DateTime from = DateTime.Parse(query["from"]), to = DateTime.Parse(query["to"]);
+                // from and to come in the invariant culture's form, whatever the phone's culture.
+                DateTime from = DateTime.Parse(query["from"], CultureInfo.InvariantCulture), to = DateTime.Parse(query["to"], CultureInfo.InvariantCulture);
                 var found = data.Elements("incident")
                     .Select(i => (incident: i, start: DateTime.Today.AddDays((int)i.Attribute("day")) + TimeSpan.Parse((string)i.Attribute("time"))))
                     .Where(x => x.start >= from && x.start < to).ToList();
                 answer = new XElement("incidents", new XElement("count", found.Count), found.Select(x => new XElement("incident",
                     x.incident.Attribute("id"), x.incident.Attribute("type"), x.incident.Attribute("source"),
-                    new XAttribute("start", x.start.ToString(TimeFormat)), new XAttribute("end", x.start.AddHours((double)x.incident.Attribute("hours")).ToString(TimeFormat)),
+                    new XAttribute("start", Time(x.start)), new XAttribute("end", Time(x.start.AddHours((double)x.incident.Attribute("hours")))),
                     new XElement("type", (string)x.incident.Attribute("type")), new XElement("title", (string)x.incident.Attribute("title")),
                     new XElement("description", (string)x.incident.Attribute("description")),
                     new XElement("location", Named("point", x.incident.Attribute("place"))))));

@@ -47,6 +47,16 @@ namespace ontheroad.Tests
         }
 
         [Fact]
+        public void AddLeavesAFavouritesFileItCannotRead()
+        {
+            var device = new Device();
+            Device.Save("cctvtest10.xaml", "<cctv><id>1</id><id>x</id></cctv>");
+            device.Run("tap cctvbut", "tap cctvlistbox 2 viewcctvbut", "tap addtofavbut", "back");
+            Assert.Equal("Favourites could not be saved.", device.Messages.Last());
+            Assert.Equal(new[] { "  1. อนุสาวรีย์ชัยสมรภูมิ | (viewfavcctvbut) view | (delfavbut) image" }, device.Items("cctvfavlistbox"));
+        }
+
+        [Fact]
         public void SignsHaveTheirOwnListImageAndFavourites()
         {
             var device = new Device();

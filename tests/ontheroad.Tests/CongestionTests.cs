@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using Xunit;
 
 namespace ontheroad.Tests
@@ -59,6 +61,16 @@ namespace ontheroad.Tests
         }
 
         [Fact]
+        public void AddLeavesAFavouritesFileItCannotRead()
+        {
+            var device = new Device();
+            Device.Save("congestiontest.xaml", "<congestion><id>101</id><id>x</id></congestion>");
+            device.Run("tap congestionbut", "tap searchroadbut", "tap congestionList 2 addtofav");
+            Assert.Equal("Favourites could not be saved.", device.Messages.Last());
+            Assert.Single(device.Items("favListbox"), item => item.StartsWith("  1. ถนนพหลโยธิน | อนุสาวรีย์ชัยสมรภูมิ"));
+        }
+
+        [Fact]
         public void RefreshReloadsTheLinksOnce()
         {
             var device = Open();
@@ -66,6 +78,48 @@ namespace ontheroad.Tests
             Assert.DoesNotContain("Loading...", device.Phone.Screen);
             Assert.Equal(6, device.Items("congestionList").Length);
             Assert.Single(device.Items("favListbox"));
+        }
+
+        /// <summary>Reaches one host through a server that has stopped, and the others as before.</summary>
+        sealed class LostHost : IWebProxy
+        {
+            readonly Uri live, stopped;
+            readonly string host;
+
+            public LostHost(string host)
+            {
+                var server = Device.StartServer();
+                stopped = new Uri(server.Urls.First());
+                server.StopAsync().GetAwaiter().GetResult();
+                live = new Uri(Environment.GetEnvironmentVariable("http_proxy"));
+                this.host = host;
+            }
+
+            public ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri destination) => destination.Host == host ? stopped : live;
+            public bool IsBypassed(Uri host) => false;
+        }
+
+        [Fact]
+        public void LostConnectionForTheLinksOrTheCongestionShowsTheMessageAndLeaves()
+        {
+            // The link list comes from athena, current congestion from api.
+            var hosts = new[] { new LostHost("athena.traffy.in.th"), new LostHost("api.traffy.in.th") };
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            foreach (LostHost lost in hosts)
+            {
+                var device = new Device();
+                WebRequest.DefaultWebProxy = lost;
+                try
+                {
+                    Assert.StartsWith("== MainPage ==", device.Run("tap congestionbut"));
+                    Assert.Equal(new[] { "Please check your internet connection." }, device.Messages);
+                }
+                finally
+                {
+                    WebRequest.DefaultWebProxy = proxy;
+                }
+            }
         }
 
         [Fact]

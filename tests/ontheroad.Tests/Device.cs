@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
@@ -39,6 +40,14 @@ namespace ontheroad.Tests
             };
             InputPrompt.Answer = (title, message) => PromptAnswer;
             Phone = new Phone();
+        }
+
+        /// <summary>Puts a file in the app's isolated storage, as an earlier run could have left it.</summary>
+        public static void Save(string file, string text)
+        {
+            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+            using (var writer = new StreamWriter(store.CreateFile(file)))
+                writer.Write(text);
         }
 
         /// <summary>Starts a Traffy stand-in on a free loopback port.</summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -8,11 +10,21 @@ namespace ontheroad.Tests
         [Fact]
         public void NewsShowsYesterdaysIncidentsOnly()
         {
-            var device = new Device();
-            device.Run("tap newsbut");
-            Assert.Equal(new[] { "รถชนกันสองคัน", "ซ่อมผิวถนน", "น้ำท่วมขัง" },
-                device.Items("trafficnewslistbox").Select(item => item.Substring(5, item.IndexOf(" | ") - 5)));
-            Assert.Contains("  1. รถชนกันสองคัน | แยกอโศก | รถเก๋งชนท้ายรถกระบะ ปิดหนึ่งช่องจราจร", device.Phone.Screen);
+            // A phone set to Thai, with its Buddhist calendar and day-first dates.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                var device = new Device();
+                device.Run("tap newsbut");
+                Assert.Equal(new[] { "รถชนกันสองคัน", "ซ่อมผิวถนน", "น้ำท่วมขัง" },
+                    device.Items("trafficnewslistbox").Select(item => item.Substring(5, item.IndexOf(" | ", StringComparison.Ordinal) - 5)));
+                Assert.Contains("  1. รถชนกันสองคัน | แยกอโศก | รถเก๋งชนท้ายรถกระบะ ปิดหนึ่งช่องจราจร", device.Phone.Screen);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
