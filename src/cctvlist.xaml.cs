@@ -133,14 +133,14 @@ namespace ontheroad
 
         private void getCctv()
         {
-            WebClient proxyWeb = new WebClient();
+            WebClient downloader = new WebClient();
             linkList = new List<trafficCctv>();
             // The session key and app id come from App.traf and are sent in the query string.
-            Uri tes = new Uri("http://athena.traffy.in.th/apis/apitraffy.php?format=XML&api=getCCTV&key="+App.traf.sessionkey+"&appid="+App.traf.appid);
-            proxyWeb.DownloadStringAsync(tes);
+            Uri uri = new Uri("http://athena.traffy.in.th/apis/apitraffy.php?format=XML&api=getCCTV&key="+App.traf.sessionkey+"&appid="+App.traf.appid);
+            downloader.DownloadStringAsync(uri);
             // The handler is attached after DownloadStringAsync is called; this works because
             // completion is raised later on the UI thread.
-            proxyWeb.DownloadStringCompleted += (s, e) =>
+            downloader.DownloadStringCompleted += (s, e) =>
             {
                 XElement raw;
                 try {
@@ -187,13 +187,13 @@ namespace ontheroad
             if (messageBoxResult == MessageBoxResult.OK)
             {
                 // The delete icon's Tag carries the camera id as text.
-                int addid = Convert.ToInt32((sender as Image).Tag.ToString());
-                string type = "cctvtest10.xaml";
+                int delid = Convert.ToInt32((sender as Image).Tag.ToString());
+                string file = "cctvtest10.xaml";
                 XElement raw;
                 IsolatedStorageFile savefile = IsolatedStorageFile.GetUserStoreForApplication();
                 // No try here: a missing favourites file throws out of the handler.
                 IsolatedStorageFileStream readF = savefile.OpenFile(
-                    type,
+                    file,
                     System.IO.FileMode.Open,
                     FileAccess.Read
                     );
@@ -209,12 +209,12 @@ namespace ontheroad
                     int item = Convert.ToInt32((raw.FirstNode as XElement).Value);
                     (raw.FirstNode as XElement).Remove();
                     // Drops every copy of the id, not just the first.
-                    if (!(item == addid)) cctvid.Add(item);
+                    if (!(item == delid)) cctvid.Add(item);
                 }
 
                 // FileMode.Create truncates the file, so the whole remaining list is written back,
                 // including an empty root when none are left.
-                using (var writeF = new IsolatedStorageFileStream(type,
+                using (var writeF = new IsolatedStorageFileStream(file,
                     FileMode.Create,
                     savefile))
                 {

@@ -54,9 +54,9 @@ namespace ontheroad
                 
                 // BitmapImage fetches in the background, so network errors do not reach this catch
                 // and the wait screen is hidden before the image arrives.
-                BitmapImage test = new BitmapImage(new Uri(imgurl));
+                BitmapImage bitmap = new BitmapImage(new Uri(imgurl));
                 Image img = new Image();
-                img.Source = test;
+                img.Source = bitmap;
                 imgresultlistbox.Items.Add(img);
             }
             catch (Exception)
@@ -72,20 +72,20 @@ namespace ontheroad
         {
             try
             {
-                List<Image> cctvlist = new List<Image>();
+                List<Image> images = new List<Image>();
                 // Asks for five snapshots, num 0 to 4, of the same camera; the camera images come
                 // from a different host than the sign image.
                 for (int i = 0; i < 5; i++)
                 {
                     string imgurl = "http://api.traffy.in.th/apis/apitraffy.php?api=getcctvimg&id=" + id + "&num=" + i + "&appid=" + App.traf.appid + "&key=" + App.traf.sessionkey ;
-                    BitmapImage test = new BitmapImage(new Uri(imgurl));
+                    BitmapImage bitmap = new BitmapImage(new Uri(imgurl));
                     Image img = new Image();
-                    img.Source = test;
-                    cctvlist.Add(img);
+                    img.Source = bitmap;
+                    images.Add(img);
                 }
                 // Replacing ItemsSource means a refresh shows a new set instead of adding to the
                 // old one.
-                imgresultlistbox.ItemsSource = cctvlist;
+                imgresultlistbox.ItemsSource = images;
             }
             catch (Exception)
             {
@@ -132,14 +132,14 @@ namespace ontheroad
                         }
                         raw = XElement.Parse(save);
                     }
-                    var cctvid = new List<int>();
+                    var favlist = new List<int>();
                     // Existing ids must be numeric. A non-numeric one throws into the catch below,
                     // which leaves the file as it is.
                     while ((raw.FirstNode as XElement) != null)
                     {
                         int item = Convert.ToInt32((raw.FirstNode as XElement).Value);
                         (raw.FirstNode as XElement).Remove();
-                        cctvid.Add(item);
+                        favlist.Add(item);
                     }
 
                     using (var writeF = new IsolatedStorageFileStream(file,
@@ -156,10 +156,10 @@ namespace ontheroad
                             writer.WriteStartElement("id");
                             writer.WriteString(id);
                             writer.WriteEndElement();
-                            for (int i = 0; i < cctvid.Count; i++)
+                            for (int i = 0; i < favlist.Count; i++)
                             {
                                 writer.WriteStartElement("id");
-                                writer.WriteString(cctvid[i].ToString());
+                                writer.WriteString(favlist[i].ToString());
                                 writer.WriteEndElement();
                             }
                             writer.WriteEndElement();

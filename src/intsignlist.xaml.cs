@@ -73,12 +73,12 @@ namespace ontheroad
         private void setSearchIntSign()
         {
             List<trafficVMS> linkList2 = new List<trafficVMS>();
-            string sidetxt = searchintsigntxtbox.Text;
+            string searchText = searchintsigntxtbox.Text;
             // Contains is case-sensitive, and empty search text matches every sign, which brings
             // back the full list.
             for (int i = 0; i < linkList.Count; i++)
             {
-                if (linkList[i].vmsName.Contains(sidetxt) || linkList[i].vmsThaiName.Contains(sidetxt))
+                if (linkList[i].vmsName.Contains(searchText) || linkList[i].vmsThaiName.Contains(searchText))
                     linkList2.Add(linkList[i]);
             }
 
@@ -105,7 +105,7 @@ namespace ontheroad
         /// </summary>
         private void getFavVMS()
         {
-            List<int> framefav = new List<int>();
+            List<int> favlist = new List<int>();
             try
             {
                 IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();
@@ -119,7 +119,7 @@ namespace ontheroad
                     {
                         int a = Convert.ToInt32(((XElement)xml.FirstNode).Value);
                         ((XElement)xml.FirstNode).Remove();
-                        framefav.Add(a);
+                        favlist.Add(a);
                     }
 
                 }
@@ -135,7 +135,7 @@ namespace ontheroad
             {
                 // vmsNo must be numeric. A failed conversion here is outside the try and is not
                 // caught.
-                if (framefav.Contains(Convert.ToInt32(linkList[i].vmsNo))) 
+                if (favlist.Contains(Convert.ToInt32(linkList[i].vmsNo))) 
                     linkList2.Add(linkList[i]);
             }
 
@@ -155,8 +155,8 @@ namespace ontheroad
         {
             WebClient downloader = new WebClient();
             linkList = new List<trafficVMS>();
-            Uri geocodingService = new Uri("http://api.traffy.in.th/apis/apitraffy.php?format=XML&api=getVMS&key=" + App.traf.sessionkey + "&appid=" + App.traf.appid);
-            downloader.DownloadStringAsync(geocodingService);
+            Uri uri = new Uri("http://api.traffy.in.th/apis/apitraffy.php?format=XML&api=getVMS&key=" + App.traf.sessionkey + "&appid=" + App.traf.appid);
+            downloader.DownloadStringAsync(uri);
             downloader.DownloadStringCompleted += (s, e) =>
             {
                 XElement extracted;
@@ -226,7 +226,7 @@ namespace ontheroad
                     text = reader.ReadToEnd();
                     xml = XElement.Parse(text);
                 }
-                List<int> fmlist = new List<int>();
+                List<int> favlist = new List<int>();
                 // Every entry equal to delbookmark is dropped, so duplicate favourites are all
                 // removed at once.
                 while (xml.FirstNode as XElement != null)
@@ -235,25 +235,25 @@ namespace ontheroad
                     ((XElement)xml.FirstNode).Remove();
                     if (a == delbookmark)
                         continue;
-                    fmlist.Add(a);
+                    favlist.Add(a);
                 }
 
                 //write file
-                using (IsolatedStorageFileStream x = new IsolatedStorageFileStream(isofilename, FileMode.Create, userStore))//Create mode will overwrite everytings that already exist
+                using (IsolatedStorageFileStream output = new IsolatedStorageFileStream(isofilename, FileMode.Create, userStore))//Create mode will overwrite everytings that already exist
                 {
                     XmlWriterSettings setting = new XmlWriterSettings();
                     setting.Indent = true;
 
-                    using (XmlWriter wt = XmlWriter.Create(x, setting))
+                    using (XmlWriter wt = XmlWriter.Create(output, setting))
                     {
                         // The reader ignores element names and takes each child's value as a
                         // number. This layout must stay a single root with one numeric element per
                         // favourite.
                         wt.WriteStartElement("intsign");
-                        for (int k = 0; k < fmlist.Count; k++)
+                        for (int k = 0; k < favlist.Count; k++)
                         {
                             wt.WriteStartElement("id");
-                            wt.WriteString(fmlist[k] + "");
+                            wt.WriteString(favlist[k] + "");
                             wt.WriteEndElement();
                         }
                         wt.WriteEndElement();

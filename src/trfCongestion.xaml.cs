@@ -66,12 +66,12 @@ namespace ontheroad
         /// the road name, start node and end node, each in their first attribute. Position matters
         /// here, not element names.
         /// </summary>
-        public void getCongestion(string e)
+        public void getCongestion(string result)
         {
             XElement doc;
             try
             {
-                doc = XElement.Parse(e);
+                doc = XElement.Parse(result);
             }
             catch (Exception)
             {
@@ -122,7 +122,7 @@ namespace ontheroad
         /// result entry, the first three child elements are the link ID, the time and the level
         /// code.
         /// </summary>
-        public void getPCL(string e)
+        public void getPCL(string result)
         {
             XElement doc;
             String resultTmp;
@@ -131,7 +131,7 @@ namespace ontheroad
             string conType;
             try
             {
-                doc = XElement.Parse(e);
+                doc = XElement.Parse(result);
                 while (doc.FirstNode != null)
                 {
                     resultTmp = ((doc.FirstNode as XElement).FirstNode as XElement).Value;
@@ -158,16 +158,16 @@ namespace ontheroad
                 
 
                 //get predict
-                WebClient client4 = new WebClient();
+                WebClient client = new WebClient();
                 // Uses the same comma-joined ID list as the congestion request, with format added
                 // at the end.
-                String url4 = "http://api.traffy.in.th/apis/apitraffy.php?api=getPCL&appid=" + App.traf.appid + "&key=" + App.traf.sessionkey + "&linkid=";
+                String url = "http://api.traffy.in.th/apis/apitraffy.php?api=getPCL&appid=" + App.traf.appid + "&key=" + App.traf.sessionkey + "&linkid=";
                 for (int i = 0; i < linkList.Count; i++)
-                    url4 += linkList[i].road.linkID + ((i + 1 == linkList.Count) ? "" : ",");
-                url4 += "&format=XML";
-                Uri uri4 = new Uri(url4);
-                client4.DownloadStringAsync(uri4);
-                client4.DownloadStringCompleted += (s2, e2) =>
+                    url += linkList[i].road.linkID + ((i + 1 == linkList.Count) ? "" : ",");
+                url += "&format=XML";
+                Uri uri = new Uri(url);
+                client.DownloadStringAsync(uri);
+                client.DownloadStringCompleted += (s2, e2) =>
                 {
                     try
                     {

@@ -32,13 +32,13 @@ namespace ontheroad
         }
 
         private void setSearchIncident(){
-            string sidetxt = searchwheretxtbox.Text;
+            string searchText = searchwheretxtbox.Text;
             List<trafficNews> linkList2 = new List<trafficNews>();
             for (int i = 0; i < linkList.Count; i++)
             {
                 // Case-sensitive, and empty text matches every incident. Unlike the sign search,
                 // no match binds an empty list and shows the notice.
-                if (linkList[i].location.Contains(sidetxt))
+                if (linkList[i].location.Contains(searchText))
                     linkList2.Add(linkList[i]);
             }
 
@@ -57,8 +57,8 @@ namespace ontheroad
             // from is yesterday at midnight and to is today at midnight, local time, so the range
             // covers the previous calendar day. Both are formatted with DateTime's default format
             // for the invariant culture, whatever the phone's culture.
-            Uri geocodingService = new Uri("http://api.traffy.in.th/apis/apitraffy.php?format=XML&api=getIncident&key=" + App.traf.sessionkey + "&appid=" + App.traf.appid+"&from="+DateTime.Now.Date.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture)+"&to="+DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            downloader.DownloadStringAsync(geocodingService);
+            Uri uri = new Uri("http://api.traffy.in.th/apis/apitraffy.php?format=XML&api=getIncident&key=" + App.traf.sessionkey + "&appid=" + App.traf.appid+"&from="+DateTime.Now.Date.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture)+"&to="+DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            downloader.DownloadStringAsync(uri);
             downloader.DownloadStringCompleted += (s, e) =>
             {
                 XElement extracted;
