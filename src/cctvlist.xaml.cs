@@ -109,7 +109,7 @@ namespace ontheroad
                     while (raw.FirstNode as XElement != null)
                     {
                         int xitem = Convert.ToInt32((raw.FirstNode as XElement).Value);
-                        (raw.FirstNode as XElement).Remove();
+                        raw.FirstNode.Remove();
                         cctvid.Add(xitem);
                     }
                 }
@@ -197,17 +197,15 @@ namespace ontheroad
                     System.IO.FileMode.Open,
                     FileAccess.Read
                     );
-                string save;
                 using (StreamReader read = new StreamReader(readF))
                 {
-                    save = read.ReadToEnd();
-                    raw = XElement.Parse(save);
+                    raw = XElement.Parse(read.ReadToEnd());
                 }
                 List<int> cctvid = new List<int>();
                 while ((raw.FirstNode as XElement) != null)
                 {
                     int item = Convert.ToInt32((raw.FirstNode as XElement).Value);
-                    (raw.FirstNode as XElement).Remove();
+                    raw.FirstNode.Remove();
                     // Drops every copy of the id, not just the first.
                     if (!(item == delid)) cctvid.Add(item);
                 }

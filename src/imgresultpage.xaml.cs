@@ -138,7 +138,7 @@ namespace ontheroad
                     while ((raw.FirstNode as XElement) != null)
                     {
                         int item = Convert.ToInt32((raw.FirstNode as XElement).Value);
-                        (raw.FirstNode as XElement).Remove();
+                        raw.FirstNode.Remove();
                         favlist.Add(item);
                     }
 

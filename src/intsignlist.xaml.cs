@@ -118,7 +118,7 @@ namespace ontheroad
                     while (xml.FirstNode as XElement != null)
                     {
                         int a = Convert.ToInt32(((XElement)xml.FirstNode).Value);
-                        ((XElement)xml.FirstNode).Remove();
+                        xml.FirstNode.Remove();
                         favlist.Add(a);
                     }
 
@@ -220,11 +220,9 @@ namespace ontheroad
 
                 //edit data
                 XElement xml;
-                string text;
                 using (StreamReader reader = new StreamReader(isofile))
                 {
-                    text = reader.ReadToEnd();
-                    xml = XElement.Parse(text);
+                    xml = XElement.Parse(reader.ReadToEnd());
                 }
                 List<int> favlist = new List<int>();
                 // Every entry equal to delbookmark is dropped, so duplicate favourites are all
@@ -232,7 +230,7 @@ namespace ontheroad
                 while (xml.FirstNode as XElement != null)
                 {
                     int a = Convert.ToInt32(((XElement)xml.FirstNode).Value);
-                    ((XElement)xml.FirstNode).Remove();
+                    xml.FirstNode.Remove();
                     if (a == delbookmark)
                         continue;
                     favlist.Add(a);

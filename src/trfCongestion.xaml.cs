@@ -79,18 +79,16 @@ namespace ontheroad
                 this.NavigationService.GoBack();
                 return;
             }
-            String tmpRoadName;
             trafficCongestion tc;
             // Consumes the document by removing the first node on each pass, so the loop ends when
             // the root is empty. An empty root leaves linkList empty.
             while (doc.FirstNode != null)
             {
-                tmpRoadName = ((doc.FirstNode as XElement).FirstNode as XElement).FirstAttribute.Value;
                 tc=new trafficCongestion();
                 tc.road.linkID =  (doc.FirstNode as XElement).FirstAttribute.Value;
                 tc.road.startNode = (((doc.FirstNode as XElement).FirstNode as XElement).NextNode as XElement).FirstAttribute.Value;
                 tc.road.endNode = ((((doc.FirstNode as XElement).FirstNode as XElement).NextNode as XElement).NextNode as XElement).FirstAttribute.Value;
-                tc.road.roadName = tmpRoadName;
+                tc.road.roadName = ((doc.FirstNode as XElement).FirstNode as XElement).FirstAttribute.Value;
 
                 linkList.Add(tc);
                 doc.FirstNode.Remove();
@@ -276,7 +274,7 @@ namespace ontheroad
                     while ((doc.FirstNode as XElement) != null)
                     {
                         int id = Convert.ToInt32((doc.FirstNode as XElement).Value);
-                        (doc.FirstNode as XElement).Remove();
+                        doc.FirstNode.Remove();
                         favlist.Add(id);
                     }
                 }
@@ -365,7 +363,7 @@ namespace ontheroad
                     while ((doc.FirstNode as XElement) != null)
                     {
                         int tmp = Convert.ToInt32((doc.FirstNode as XElement).Value);
-                        (doc.FirstNode as XElement).Remove();
+                        doc.FirstNode.Remove();
                         favlist.Add(tmp);
                     }
 
@@ -442,18 +440,16 @@ namespace ontheroad
                 IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();
                 // The favourites file is expected to exist here.
                 IsolatedStorageFileStream isoStream = isoStore.OpenFile(filename, FileMode.Open, System.IO.FileAccess.Read);
-                string getDoc;
                 using (StreamReader reader = new StreamReader(isoStream))
                 {
-                    getDoc = reader.ReadToEnd();
-                    doc = XElement.Parse(getDoc);
+                    doc = XElement.Parse(reader.ReadToEnd());
                 }
 
                 List<int> favlist = new List<int>();
                 while ((doc.FirstNode as XElement) != null)
                 {
                     int tmp = Convert.ToInt32((doc.FirstNode as XElement).Value);
-                    (doc.FirstNode as XElement).Remove();
+                    doc.FirstNode.Remove();
                     // Drops every stored copy of the id. If nothing remains, an empty root is
                     // written, which getFavCongestion reads as no favourites.
                     if (tmp != id) favlist.Add(tmp);

@@ -51,7 +51,6 @@ namespace ontheroad
         #region load data
         public void getIncident()
         {
-            linkList = new List<trafficNews>();
             WebClient downloader = new WebClient();
             linkList = new List<trafficNews>();
             // from is yesterday at midnight and to is today at midnight, local time, so the range
